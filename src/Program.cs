@@ -1,0 +1,64 @@
+using System;
+using System.Data.Entity;
+using System.Threading.Tasks;
+using System.Web;
+using Toccata.Library.Helper;
+
+namespace TransGuidDecoderApp
+{
+    class Program
+    {       
+        static void Main(string[] args)
+        {
+            try
+            {
+                if (args == null)
+                {
+                    throw new ArgumentException("No encoded TransGUID was passed.");
+                }
+                if(args.Length < 1)
+                {
+                    throw new ArgumentException("No encoded TransGUID was passed.");
+                }
+
+                var result = PerformDecoding(args[0]).Result;
+
+                Console.Write(result.Item1);               
+            }
+            catch(Exception ex)
+            {
+                Console.Write(ex.Message);     
+            }
+        }
+        private static async Task<Tuple<string, string>> PerformDecoding(string encodedTransGuid)
+        {
+            if (!string.IsNullOrEmpty(encodedTransGuid) && encodedTransGuid.Trim().Length > 0)
+            {
+                using (ConfigurationDataContext db = new ConfigurationDataContext())
+                {
+                    string encKey = await db.GetConfigurationSetting("templatePageLoader", "Foo");
+                    int secondsToPurge = Convert.ToInt32(await db.GetConfigurationSetting("PayPageProcessor", "GUIDTimeout"));                    
+                    string deEncryptString = RC4Encrypt.EnDeCrypt(HttpUtility.UrlDecode(encodedTransGuid), encKey);
+                    string[] decryptedGuidArry = deEncryptString.Split('|');
+                    if (decryptedGuidArry.Length == 2)
+                    {
+                        string transGuid = decryptedGuidArry[0];
+                        string bankRequestDate = Convert.ToDateTime(decryptedGuidArry[1]).AddMinutes(Convert.ToDouble(secondsToPurge)).ToString("MM/dd/yyyy hh:mm:ss");
+
+                        Tuple<string,string> returnTuple = new Tuple<string, string>(transGuid, bankRequestDate);
+
+                        return returnTuple;
+                    }
+                    else
+                    {
+                        throw new Exception("There was an issue decoding the TransGUID.");
+                    }
+                }
+            }
+            else
+            {
+                throw new ArgumentException("There is no TranGUID to decode.");
+            }
+        }
+    }
+}
