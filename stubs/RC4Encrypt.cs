@@ -1,0 +1,31 @@
+// Stand-in for RC4Encrypt of the maker's helper library, which no registry serves: plain RC4 over characters.
+using System.Text;
+
+namespace Toccata.Library.Helper
+{
+    public static class RC4Encrypt
+    {
+        public static string EnDeCrypt(string text, string key)
+        {
+            int[] box = new int[256];
+            for (int i = 0; i < 256; i++)
+            {
+                box[i] = i;
+            }
+            for (int i = 0, j = 0; i < 256; i++)
+            {
+                j = (j + box[i] + key[i % key.Length]) % 256;
+                (box[i], box[j]) = (box[j], box[i]);
+            }
+            StringBuilder result = new StringBuilder();
+            for (int n = 0, i = 0, j = 0; n < text.Length; n++)
+            {
+                i = (i + 1) % 256;
+                j = (j + box[i]) % 256;
+                (box[i], box[j]) = (box[j], box[i]);
+                result.Append((char)(text[n] ^ box[(box[i] + box[j]) % 256]));
+            }
+            return result.ToString();
+        }
+    }
+}
