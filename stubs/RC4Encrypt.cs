@@ -1,4 +1,5 @@
 // Stand-in for RC4Encrypt of the maker's helper library, which no registry serves: plain RC4 over characters.
+using System.Linq;
 using System.Text;
 
 namespace Toccata.Library.Helper
@@ -7,11 +8,7 @@ namespace Toccata.Library.Helper
     {
         public static string EnDeCrypt(string text, string key)
         {
-            int[] box = new int[256];
-            for (int i = 0; i < 256; i++)
-            {
-                box[i] = i;
-            }
+            int[] box = Enumerable.Range(0, 256).ToArray();
             for (int i = 0, j = 0; i < 256; i++)
             {
                 j = (j + box[i] + key[i % key.Length]) % 256;
