@@ -1,6 +1,5 @@
 // Stand-in for RC4Encrypt of the maker's helper library, which no registry serves: plain RC4 over characters.
 using System.Linq;
-using System.Text;
 
 namespace Toccata.Library.Helper
 {
@@ -14,15 +13,15 @@ namespace Toccata.Library.Helper
                 j = (j + box[i] + key[i % key.Length]) % 256;
                 (box[i], box[j]) = (box[j], box[i]);
             }
-            StringBuilder result = new StringBuilder();
+            char[] result = text.ToCharArray();
             for (int n = 0, i = 0, j = 0; n < text.Length; n++)
             {
                 i = (i + 1) % 256;
                 j = (j + box[i]) % 256;
                 (box[i], box[j]) = (box[j], box[i]);
-                result.Append((char)(text[n] ^ box[(box[i] + box[j]) % 256]));
+                result[n] ^= (char)box[(box[i] + box[j]) % 256];
             }
-            return result.ToString();
+            return new string(result);
         }
     }
 }

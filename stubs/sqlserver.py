@@ -1,5 +1,4 @@
-# Stand-in for SQL Server: just enough TDS on localhost:1433 to answer [dbo].[GetSettingByAppAndName]
-# @app, @name with the matching lines of the settings file named on the command line.
+# Stand-in for SQL Server: answers [dbo].[GetSettingByAppAndName] over TDS on localhost:1433 from a settings file.
 import socketserver, struct, sys
 
 COLLATION = bytes.fromhex('0904d00034')

@@ -1,15 +1,12 @@
-import contextlib
-import os
-import socket
-import subprocess
-import time
+import contextlib, os, socket, subprocess, time
 
 EXE = 'src/bin/Debug/net48/TransGuidDecoderApp.exe'
 EXAMPLE = open('README.md').read().split(".exe '")[1].split("'")[0]
 
 
 def run(*args):
-    return subprocess.run(['mono', EXE, *args], capture_output=True, text=True, timeout=60).stdout
+    process = subprocess.run(['mono', EXE, *args], capture_output=True, text=True, timeout=60)
+    return process.returncode, process.stdout, process.stderr
 
 
 @contextlib.contextmanager
@@ -25,17 +22,17 @@ def sql_server(settings='stubs/settings.tsv'):
 
 
 def test_argument_errors():
-    assert run() == 'No encoded TransGUID was passed.'
-    assert 'There is no TranGUID to decode.' in run(' ')
+    assert run() == (1, '', 'No encoded TransGUID was passed.')
+    assert run(' ') == (1, '', 'There is no TranGUID to decode.')
 
 
 def test_decodes_example():
     with sql_server():
-        assert run(EXAMPLE) == '0f8fad5b-d9cb-469f-a165-70867728950e'
+        assert run(EXAMPLE) == (0, '0f8fad5b-d9cb-469f-a165-70867728950e', '')
 
 
 def test_decoding_and_setting_errors():
     with sql_server():
-        assert 'There was an issue decoding the TransGUID.' in run('abc')
+        assert run('abc') == (1, '', 'There was an issue decoding the TransGUID.')
     with sql_server(os.devnull):
-        assert 'More than one setting.' in run(EXAMPLE)
+        assert run(EXAMPLE) == (1, '', 'More than one setting.')
