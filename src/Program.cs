@@ -21,13 +21,14 @@ namespace TransGuidDecoderApp
                     throw new ArgumentException("No encoded TransGUID was passed.");
                 }
 
-                var result = PerformDecoding(args[0]).Result;
+                var result = PerformDecoding(args[0]).GetAwaiter().GetResult();
 
                 Console.Write(result.Item1);               
             }
             catch(Exception ex)
             {
-                Console.Write(ex.Message);     
+                Console.Error.Write(ex.Message);
+                Environment.ExitCode = 1;
             }
         }
         private static async Task<Tuple<string, string>> PerformDecoding(string encodedTransGuid)
@@ -43,7 +44,7 @@ namespace TransGuidDecoderApp
                     if (decryptedGuidArry.Length == 2)
                     {
                         string transGuid = decryptedGuidArry[0];
-                        string bankRequestDate = Convert.ToDateTime(decryptedGuidArry[1]).AddMinutes(Convert.ToDouble(secondsToPurge)).ToString("MM/dd/yyyy hh:mm:ss");
+                        string bankRequestDate = Convert.ToDateTime(decryptedGuidArry[1]).AddMinutes(Convert.ToDouble(secondsToPurge)).ToString("MM/dd/yyyy HH:mm:ss");
 
                         Tuple<string,string> returnTuple = new Tuple<string, string>(transGuid, bankRequestDate);
 
