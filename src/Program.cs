@@ -44,11 +44,9 @@ namespace TransGuidDecoderApp
                     if (decryptedGuidArry.Length == 2)
                     {
                         string transGuid = decryptedGuidArry[0];
-                        string bankRequestDate = Convert.ToDateTime(decryptedGuidArry[1]).AddMinutes(Convert.ToDouble(secondsToPurge)).ToString("MM/dd/yyyy HH:mm:ss");
+                        string bankRequestDate = Convert.ToDateTime(decryptedGuidArry[1]).AddMinutes(secondsToPurge).ToString("MM/dd/yyyy HH:mm:ss");
 
-                        Tuple<string,string> returnTuple = new Tuple<string, string>(transGuid, bankRequestDate);
-
-                        return returnTuple;
+                        return new Tuple<string, string>(transGuid, bankRequestDate);
                     }
                     else
                     {
