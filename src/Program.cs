@@ -38,13 +38,13 @@ namespace TransGuidDecoderApp
                 using (ConfigurationDataContext db = new ConfigurationDataContext())
                 {
                     string encKey = await db.GetConfigurationSetting("templatePageLoader", "Foo");
-                    int secondsToPurge = Convert.ToInt32(await db.GetConfigurationSetting("PayPageProcessor", "GUIDTimeout"));                    
+                    int minutesToPurge = Convert.ToInt32(await db.GetConfigurationSetting("PayPageProcessor", "GUIDTimeout"));                    
                     string deEncryptString = RC4Encrypt.EnDeCrypt(HttpUtility.UrlDecode(encodedTransGuid), encKey);
                     string[] decryptedGuidArry = deEncryptString.Split('|');
                     if (decryptedGuidArry.Length == 2)
                     {
                         string transGuid = decryptedGuidArry[0];
-                        string bankRequestDate = Convert.ToDateTime(decryptedGuidArry[1]).AddMinutes(secondsToPurge).ToString("MM/dd/yyyy HH:mm:ss");
+                        string bankRequestDate = Convert.ToDateTime(decryptedGuidArry[1]).AddMinutes(minutesToPurge).ToString("MM/dd/yyyy HH:mm:ss");
 
                         return new Tuple<string, string>(transGuid, bankRequestDate);
                     }
